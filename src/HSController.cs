@@ -180,7 +180,7 @@ public class HSController : MonoBehaviour {
     }
 	
 	
-	IEnumerator PostScores(string name, int score){
+	public IEnumerator PostScores(string name, int score){
     //This connects to a server side php script that will add the name and score.
     // Supply it with a string representing the players name and the players score.
     string hash = Md5Sum(name + score + secretKey);
