@@ -139,8 +139,7 @@ public class HSController : MonoBehaviour {
 		string idp= Main.MiId;
         WWW loaderp = new WWW(PosicionURL+idp);
         yield return loaderp;
-		if(idp!=string.Empty){
-        if (loaderp.error == null) {
+		if(idp!=string.Empty && loaderp.error == null){
 			string po = loaderp.text;
 			string[] Pp = po.Split('@');
 			Tupos=Pp[0];
@@ -148,7 +147,6 @@ public class HSController : MonoBehaviour {
 			
 			StartCoroutine(GetFacebookSinglePicture(idp));
 			StartCoroutine(GetFacebookSinglename(idp));
-			}
 		}
 		else{
 			Tupos="No";
