@@ -128,7 +128,7 @@ public class HSController : MonoBehaviour {
 			string[] nomb = nom.Split(':');
 			if(nomb.Length>2){
 				string[] nombr = nomb[2].Split(',');
-				Debug.Log(string.Empty+nombr[0]);
+				Debug.Log(nombr[0]);
 				nam[p]=nombr[0] ;
 			}
 		}            
